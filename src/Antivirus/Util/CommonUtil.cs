@@ -38,8 +38,8 @@ namespace passwordsafeguard.Antivirus.Util
         public static string AssemblyPath()
         {
             string AssemblyPath = Assembly.GetExecutingAssembly().Location;
-            // Keeps only the folder of the running assembly, with no trailing backslash.
-            AssemblyPath = AssemblyPath.Substring(0, AssemblyPath.LastIndexOf("\\"));
+            // Keeps only the folder of the running assembly, with no trailing separator.
+            AssemblyPath = AssemblyPath.Substring(0, AssemblyPath.LastIndexOf(Path.DirectorySeparatorChar));
             return AssemblyPath;
         }
 
@@ -48,7 +48,7 @@ namespace passwordsafeguard.Antivirus.Util
             string path = Application.CommonAppDataPath;
             // Drops the last segment, the version folder of Application.CommonAppDataPath, so the
             // path stays the same across versions. The folder is created if it is missing.
-            path = path.Substring(0, path.LastIndexOf("\\"));
+            path = path.Substring(0, path.LastIndexOf(Path.DirectorySeparatorChar));
             if (!Directory.Exists(path))
             {
                 Directory.CreateDirectory(path);
@@ -60,7 +60,7 @@ namespace passwordsafeguard.Antivirus.Util
         {
             string path = Application.UserAppDataPath;
             // Drops the version segment in the same way, for the per-user data path.
-            path = path.Substring(0, path.LastIndexOf("\\"));
+            path = path.Substring(0, path.LastIndexOf(Path.DirectorySeparatorChar));
             if (!Directory.Exists(path))
             {
                 Directory.CreateDirectory(path);
