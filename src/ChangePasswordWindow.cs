@@ -32,7 +32,7 @@ namespace passwordsafeguard
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.InnerException.ToString());
+                MessageBox.Show((ex.InnerException ?? ex).ToString());
             }
         }
 

@@ -26,12 +26,9 @@ try
 {
 if (!isOn)
 {
-while (true)
+if (!RemoteFileExists(passwordsafeguard.Connection.ExternalUrls.Domain))
 {
-if (RemoteFileExists(passwordsafeguard.Connection.ExternalUrls.Domain))
-{
-break;
-}
+throw new WebException("The remote domain does not answer");
 }
 isOn = true;
 }
@@ -125,12 +122,9 @@ public string Getversion(string URL)
 string dayRemaining = "1.0";
 try
 {
-while (true)
+if (!RemoteFileExists(passwordsafeguard.Connection.ExternalUrls.Domain))
 {
-if (RemoteFileExists(passwordsafeguard.Connection.ExternalUrls.Domain))
-{
-break;
-}
+throw new WebException("The remote domain does not answer");
 }
 
 
@@ -181,9 +175,11 @@ HttpWebRequest request = WebRequest.Create(url) as HttpWebRequest;
 //Setting the Request method HEAD, you can also use GET too.
 request.Method = "HEAD";
 //Getting the Web Response.
-HttpWebResponse response = request.GetResponse() as HttpWebResponse;
+using (HttpWebResponse response = request.GetResponse() as HttpWebResponse)
+{
 //Returns TRUE if the Status code == 200
 return (response.StatusCode == HttpStatusCode.OK);
+}
 }
 catch
 {
@@ -201,16 +197,19 @@ Request.Credentials = CredentialCache.DefaultCredentials;
 
 try
 {
-HttpWebResponse Response = (HttpWebResponse)Request.GetResponse();
+using (HttpWebResponse Response = (HttpWebResponse)Request.GetResponse())
+{
 Stream ReceiveStream = Response.GetResponseStream();
-StreamReader sr = new StreamReader(ReceiveStream, Encoding.UTF8);
-
+using (StreamReader sr = new StreamReader(ReceiveStream, Encoding.UTF8))
+{
 string Out = sr.ReadToEnd();
 
 Response.Close();
 sr.Close();
 
 return Out;
+}
+}
 
 }
 catch (Exception excep)
@@ -259,13 +258,10 @@ string response = "";
 WebRequest webRequest = WebRequest.Create(URL);
 try
 {
-//First wait until the remote domain answers
-while (true)
+//First check that the remote domain answers
+if (!RemoteFileExists(passwordsafeguard.Connection.ExternalUrls.Domain))
 {
-if (RemoteFileExists(passwordsafeguard.Connection.ExternalUrls.Domain))
-{
-break;
-}
+throw new WebException("The remote domain does not answer");
 }
 using (WebResponse _webResponse = webRequest.GetResponse())
 {

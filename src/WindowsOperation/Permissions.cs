@@ -27,6 +27,8 @@ namespace passwordsafeguard.WindowsOperation
         internal static extern bool AdjustTokenPrivileges(IntPtr htok, bool disall, ref TokPriv1Luid newst, int len, IntPtr prev, IntPtr relen);
         [DllImport("kernel32.dll", ExactSpelling = true)]
         internal static extern IntPtr GetCurrentProcess();
+        [DllImport("kernel32.dll", SetLastError = true)]
+        internal static extern bool CloseHandle(IntPtr h);
 
         [DllImport("advapi32.dll", ExactSpelling = true, SetLastError = true)]
         internal static extern bool OpenProcessToken(IntPtr h, int acc, ref IntPtr phtok);
@@ -53,11 +55,12 @@ namespace passwordsafeguard.WindowsOperation
                 if (enabled)
                     tp.Attr = SE_PRIVILEGE_ENABLED;
                 else
-                    tp.Attr = SE_PRIVILEGE_REMOVED;
+                    tp.Attr = 0;
                 retVal = LookupPrivilegeValue(null, privilege, ref tp.Luid);
                 // Passing false adjusts only this privilege instead of disabling all of them. The
                 // zero length and null pointers ask for no previous state back.
                 retVal = AdjustTokenPrivileges(htok, false, ref tp, 0, IntPtr.Zero, IntPtr.Zero);
+                CloseHandle(htok);
                 return retVal;
             }
             catch

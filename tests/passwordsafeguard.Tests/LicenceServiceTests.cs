@@ -11,7 +11,7 @@ namespace passwordsafeguard.Tests
 
         public LicenceServiceTests()
         {
-            // The waits for the domain end only once it answers.
+            // The service's calls go ahead only while the domain answers.
             ExternalUrls.Domain = TestData.StandIn;
         }
 
@@ -47,6 +47,8 @@ namespace passwordsafeguard.Tests
         {
             Assert.Equal("2.5", activation.Getversion(TestData.StandIn + "pass_safe_service/update.php"));
             Assert.Equal("1.0", activation.Getversion(TestData.StandIn));
+            ExternalUrls.Domain = TestData.ClosedUrl();
+            Assert.Equal("1.0", TestData.Within(() => activation.Getversion(TestData.StandIn + "pass_safe_service/update.php")));
         }
 
         [Fact]
@@ -58,6 +60,8 @@ namespace passwordsafeguard.Tests
             Assert.False(ApplicationActivation.RemoteFileExists(TestData.StandIn + "missing.php"));
             Assert.Equal("<version>2.5</version>", activation.GetWebRequest(TestData.StandIn + "pass_safe_service/update.php"));
             Assert.Equal("", ApplicationActivation.GetResponse(TestData.ClosedUrl()));
+            ExternalUrls.Domain = TestData.ClosedUrl();
+            Assert.Equal("", TestData.Within(() => activation.GetWebRequest(TestData.StandIn + "pass_safe_service/update.php")));
         }
     }
 }

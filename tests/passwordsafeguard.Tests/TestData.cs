@@ -4,6 +4,7 @@ using System.Data.SQLite;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading.Tasks;
 using passwordsafeguard.Antivirus.Util;
 using Xunit;
 
@@ -36,6 +37,16 @@ namespace passwordsafeguard.Tests
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
             return "http://127.0.0.1:" + port + "/";
+        }
+
+        /// <summary>
+        /// Runs the call and fails when it has not returned within half a minute.
+        /// </summary>
+        public static T Within<T>(Func<T> call)
+        {
+            Task<T> task = Task.Run(call);
+            Assert.True(task.Wait(TimeSpan.FromSeconds(30)), "The call did not return.");
+            return task.Result;
         }
 
         /// <summary>

@@ -110,7 +110,9 @@ namespace passwordsafeguard.Antivirus.Util
                 SelectQuery q = new SelectQuery("Win32_UserAccount", String.Format("domain='{0}'", machineName));
                 ManagementScope ms = new ManagementScope(@"\\.\root\cimv2");
                 ms.Connect();
-                using (ManagementObjectCollection.ManagementObjectEnumerator enumerator =  new ManagementObjectSearcher(ms, q).Get().GetEnumerator())
+                using (ManagementObjectSearcher searcher = new ManagementObjectSearcher(ms, q))
+                using (ManagementObjectCollection results = searcher.Get())
+                using (ManagementObjectCollection.ManagementObjectEnumerator enumerator = results.GetEnumerator())
                 {
                     if (enumerator != null)
                     {
