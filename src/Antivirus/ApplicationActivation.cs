@@ -119,7 +119,7 @@ return remaining;
 public string Getversion(string URL)
 {
 
-string dayRemaining = "1.0";
+string version = "1.0";
 try
 {
 if (!RemoteFileExists(passwordsafeguard.Connection.ExternalUrls.Domain))
@@ -129,14 +129,14 @@ throw new WebException("The remote domain does not answer");
 
 
 string response = Internet_WebRequest.GetWebRequest(URL);
-dayRemaining = ReturnResponseDays1(response)[0].ToString();
+version = ReturnResponseVersion(response)[0].ToString();
 }
 catch (Exception ex)
 {
 
 
 }
-return dayRemaining;
+return version;
 }
 
 
@@ -145,7 +145,7 @@ return dayRemaining;
 /// </summary>
 /// <param name="xmlResponse">Xml</param>
 /// <returns>return xml response string</returns>
-public ArrayList ReturnResponseDays1(string xmlResponse)
+public ArrayList ReturnResponseVersion(string xmlResponse)
 {
 string[] responseArray = { "<version>" };
 ArrayList _responseList = new ArrayList();
