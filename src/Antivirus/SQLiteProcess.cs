@@ -106,9 +106,9 @@ namespace passwordsafeguard.Antivirus
         #endregion
         #region Settings
 
-        public SQLiteDataReader Selectsetting1()
+        public SQLiteDataReader SelectSettings()
         {
-            return _DataConnection.SelectQuery(Queries.Settingselect1);
+            return _DataConnection.SelectQuery(Queries.SettingsSelect);
         }
 
         #endregion

@@ -121,7 +121,7 @@ namespace passwordsafeguard.Tests
         {
             new DataConnection().ExecuteQuery("INSERT INTO Settings (Name, Value) VALUES (@name, @value)",
                 new SQLiteParameter("@name", "ScanOnStart"), new SQLiteParameter("@value", "True"));
-            Assert.Equal(new[] { new[] { "ScanOnStart", "True" } }, TestData.Rows(process.Selectsetting1()));
+            Assert.Equal(new[] { new[] { "ScanOnStart", "True" } }, TestData.Rows(process.SelectSettings()));
         }
     }
 }

@@ -30,7 +30,7 @@ namespace passwordsafeguard.Classes.Connection
         public static string FullUpdate = "UPDATE Full SET MacId = '{0}', ActivationDate = '{1}', ExpiryDate = '{2}', Days = {3}";
         public static string FullSelect = "SELECT ExpiryDate, ActivationDate, Days FROM Full";
 
-        public static string Settingselect1 = "SELECT Name, Value FROM Settings";
+        public static string SettingsSelect = "SELECT Name, Value FROM Settings";
 
         // {0} FileName, {1} FilePath, {2} ScanDate, {3} FileHash.
         public static string ScanHistoryInsert = "INSERT INTO ScanHistory (FileName, FilePath, ScanDate, FileHash, Status) VALUES ('{0}', '{1}', '{2}', '{3}', 'Quarantined')";
