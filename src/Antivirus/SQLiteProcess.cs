@@ -138,7 +138,7 @@ namespace passwordsafeguard.Antivirus
         #endregion
         #region ScanResult
 
-        public void InsertIntoScanResultDetails(string strScanType, string strScanDate, string strScanResult, string strTimeElapsed, string strItemScanned, string strThreatsDetected, string strThreatsNeutralised, long strTotalDataScanned)
+        public void InsertIntoScanResultDetails(string strScanType, string strScanDate, string strScanResult, string strTimeElapsed, string strItemScanned, string strThreatsDetected, string strThreatsNeutralised, long totalDataScanned)
         {
             try
             {
@@ -147,7 +147,7 @@ namespace passwordsafeguard.Antivirus
                 // A details row is written only after the result row was inserted successfully.
                 if (rtn)
                 {
-                    string strInsertRecordIntoScanDetails = string.Format(Queries.ScanDetailsInsert, EscapeSql(strScanDate), EscapeSql(strScanType), EscapeSql(strTimeElapsed), EscapeSql(strItemScanned), EscapeSql(strThreatsDetected), EscapeSql(strThreatsNeutralised), strTotalDataScanned);
+                    string strInsertRecordIntoScanDetails = string.Format(Queries.ScanDetailsInsert, EscapeSql(strScanDate), EscapeSql(strScanType), EscapeSql(strTimeElapsed), EscapeSql(strItemScanned), EscapeSql(strThreatsDetected), EscapeSql(strThreatsNeutralised), totalDataScanned);
                     _DataConnection.InsertQuery(strInsertRecordIntoScanDetails);
                 }
             }
@@ -165,9 +165,9 @@ namespace passwordsafeguard.Antivirus
                 // If reading the setting throws, strQuery stays empty and is still passed to
                 // SelectQuery below.
                 if (Settings.Default.AntAllowFullHistory)
-                    strQuery = Queries.ScanHistoryFull.ToString();
+                    strQuery = Queries.ScanHistoryFull;
                 else
-                    strQuery = Queries.ScanHistoryPartial.ToString();
+                    strQuery = Queries.ScanHistoryPartial;
             }
             catch (Exception ex)
             {
@@ -178,18 +178,13 @@ namespace passwordsafeguard.Antivirus
 
         public SQLiteDataReader GetScanResult()
         {
-            return _DataConnection.SelectQuery(Queries.ScanResultSelect.ToString());
+            return _DataConnection.SelectQuery(Queries.ScanResultSelect);
         }
 
         //DisplayScanResult -- Totalnumberofrows in CompletedScanResults
         public int GetResultsRowCount()
         {
-            string str_strQuery = string.Empty;
-            str_strQuery = "Select count(*) From CompletedScanResults";
-
-            int int_NoRows = _DataConnection.SelectQueryCount(str_strQuery);
-
-            return int_NoRows;
+            return _DataConnection.SelectQueryCount("Select count(*) From CompletedScanResults");
         }
 
         public SQLiteDataReader DisplayScanResult(int rowid)
