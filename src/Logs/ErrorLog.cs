@@ -4,11 +4,11 @@ namespace passwordsafeguard.Logs
 {
     public static class ErrorLog
     {
-        public static void CreateLogFile(string erromessage)
+        public static void CreateLogFile(string errorMessage)
         {
             // Every message is logged at ERROR level; callers put their own context prefix in the
             // text.
-            CLogger.WriteLog(ELogLevel.ERROR, erromessage);
+            CLogger.WriteLog(ELogLevel.ERROR, errorMessage);
         }
     }
 }
